@@ -650,7 +650,7 @@ namespace Infragistics.Controls.Barcodes
         #region Methods (Public)
         public Encoding GetEncoding(int codePage)
         {
-            return null;
+            return Encoding.GetEncoding(codePage);
         }
 
         public Encoding GetEncoding(string name)
