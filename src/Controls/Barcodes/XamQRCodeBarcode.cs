@@ -301,7 +301,7 @@ namespace Infragistics.Controls.Barcodes
                 }
             }
 
-            return values;
+            return values.ToArray();
         }
 
         /// <summary>
