@@ -81,6 +81,17 @@ namespace Infragistics.Tests
         }
 
         [Theory]
+        [InlineData("0109501101530003")]
+        [InlineData("(01)0950110153")]
+        [InlineData("(1)09501101530003")]
+        [InlineData("(01)09501101530003(10")]
+        public void BadGs1DataIsRefused(string data)
+        {
+            XamQRCodeBarcode barcode = new XamQRCodeBarcode { Data = data, Fnc1Mode = Fnc1Mode.Gs1 };
+            Assert.Throws<ArgumentException>(() => Version(barcode));
+        }
+
+        [Theory]
         [InlineData("ABC", EncodingMode.Numeric, 3, null)]
         [InlineData("abc", EncodingMode.Alphanumeric, 3, null)]
         [InlineData("abc", EncodingMode.Undefined, 999, null)]
