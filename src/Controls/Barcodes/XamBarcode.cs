@@ -8,7 +8,7 @@ using System.Drawing;
 
 namespace Infragistics.Controls.Barcodes
 {
-    public abstract class XamBarcode
+    internal abstract class XamBarcode
     {
         #region Fields
         internal const string DefaultFontFamily = "Arial";

@@ -11,7 +11,7 @@ using System.Drawing;
 
 namespace Infragistics.Controls.Barcodes
 {
-    public class XamMaxiCodeBarcode : XamBarcode
+    internal class XamMaxiCodeBarcode : XamBarcode
     {
         #region Fields
         private int country;

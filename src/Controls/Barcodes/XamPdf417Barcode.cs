@@ -11,7 +11,7 @@ using System.Text;
 
 namespace Infragistics.Controls.Barcodes
 {
-    public class XamPdf417Barcode : XamBarcode
+    internal class XamPdf417Barcode : XamBarcode
     {
         #region Fields
         private double? aspectRatio;

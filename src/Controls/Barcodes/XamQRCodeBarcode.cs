@@ -12,7 +12,7 @@ using System.Text;
 
 namespace Infragistics.Controls.Barcodes
 {
-    public class XamQRCodeBarcode : XamBarcode
+    internal class XamQRCodeBarcode : XamBarcode
     {
         #region Fields
         private string applicationIndicator = string.Empty;
