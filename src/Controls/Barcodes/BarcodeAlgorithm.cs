@@ -658,6 +658,25 @@ namespace Infragistics.Controls.Barcodes
             // Encoding.GetEncoding throws ArgumentException for an unknown name.
             return Encoding.GetEncoding(name);
         }
+
+        /// <summary>
+        /// Reads count fields of width bits each, big-endian, from base64 data.
+        /// </summary>
+        internal static int[] ReadBitFields(string data, int count, int width)
+        {
+            byte[] bytes = Convert.FromBase64String(data);
+            int[] fields = new int[count];
+            int bit = 0;
+            for (int i = 0; i < count; i++)
+            {
+                for (int j = 0; j < width; j++, bit++)
+                {
+                    fields[i] = (fields[i] << 1) | ((bytes[bit >> 3] >> (7 - (bit & 7))) & 1);
+                }
+            }
+
+            return fields;
+        }
         #endregion
     } 
 }

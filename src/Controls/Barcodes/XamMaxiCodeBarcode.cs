@@ -157,18 +157,10 @@ namespace Infragistics.Controls.Barcodes
         {
             if (modules == null)
             {
-                byte[] bytes = Convert.FromBase64String(ModuleData);
-                int[] table = new int[RowCount * ColumnCount];
-                int bit = 0;
+                int[] table = ReadBitFields(ModuleData, RowCount * ColumnCount, 10);
                 for (int i = 0; i < table.Length; i++)
                 {
-                    int value = 0;
-                    for (int j = 0; j < 10; j++, bit++)
-                    {
-                        value = (value << 1) | ((bytes[bit >> 3] >> (7 - (bit & 7))) & 1);
-                    }
-
-                    table[i] = value - 3;
+                    table[i] -= 3;
                 }
 
                 modules = table;

@@ -239,21 +239,14 @@ namespace Infragistics.Controls.Barcodes
         {
             if (patterns == null)
             {
-                byte[] bytes = Convert.FromBase64String(PatternData);
+                int[] fields = ReadBitFields(PatternData, 3 * Prime, 15);
                 int[][] table = new int[3][];
-                int bit = 0;
                 for (int c = 0; c < 3; c++)
                 {
                     table[c] = new int[Prime];
                     for (int i = 0; i < Prime; i++)
                     {
-                        int value = 1;
-                        for (int j = 0; j < 15; j++, bit++)
-                        {
-                            value = (value << 1) | ((bytes[bit >> 3] >> (7 - (bit & 7))) & 1);
-                        }
-
-                        table[c][i] = value << 1;
+                        table[c][i] = ((1 << 15) | fields[(c * Prime) + i]) << 1;
                     }
                 }
 
