@@ -36,6 +36,12 @@ namespace Infragistics.Tests
             Assert.Equal(data, Read(barcode).Text);
         }
 
+        [Fact]
+        public void PolynomialAtZeroIsItsConstantTerm()
+        {
+            Assert.Equal(7, new Gf256(285).CalculatePolynomialAt(new[] { 3, 5, 7 }, 0));
+        }
+
         [Theory]
         [InlineData(QRCodeErrorCorrectionLevel.Low, "L", 2)]
         [InlineData(QRCodeErrorCorrectionLevel.High, "H", 3)]

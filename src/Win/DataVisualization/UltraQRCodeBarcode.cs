@@ -421,7 +421,11 @@ namespace Infragistics.Win.DataVisualization
         //Text property events...
         [EditorBrowsable(EditorBrowsableState.Never)]
         [Browsable(false)]
-        public event System.EventHandler TextChanged;
+        public new event System.EventHandler TextChanged
+        {
+            add { base.TextChanged += value; }
+            remove { base.TextChanged -= value; }
+        }
 
         /// <summary>
         /// Called when Text have been changed.
