@@ -444,7 +444,5 @@ namespace Infragistics.Win.DataVisualization
         {
             base.ResetFontStyle();
         }
-
-        Brush _FontBrush;
     }
 }

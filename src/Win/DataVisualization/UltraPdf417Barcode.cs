@@ -519,8 +519,6 @@ namespace Infragistics.Win.DataVisualization
         {
             base.ResetFontStyle();
         }
-
-        Brush _FontBrush;
     }
 
 

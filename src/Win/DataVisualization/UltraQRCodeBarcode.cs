@@ -564,7 +564,5 @@ namespace Infragistics.Win.DataVisualization
         {
             base.ResetFontStyle();
         }
-        
-        Brush _FontBrush;
     }
 }
