@@ -200,7 +200,7 @@ namespace Infragistics.Controls.Barcodes
             if (carrier)
             {
                 long value = this.GetCarrier(mode, postal);
-                symbol[0] = (int)(((value & 3) << 4) | (int)mode);
+                symbol[0] = (int)((value & 3) << 4) | (int)mode;
                 for (int k = 1; k < 10; k++)
                 {
                     symbol[k] = (int)((value >> ((6 * k) - 4)) & 63);
