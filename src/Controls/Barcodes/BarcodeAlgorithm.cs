@@ -3,7 +3,7 @@
  * of any length, character and length checks against allowed-character strings, and two tables
  * that turn an ECI number into a code page number or an encoding name. The static constructor
  * fills both tables and AsciiChars once, before any member is used. BaseConvert does the work for
- * both hex/decimal string converters. GetRemainder and GetDivisor handle decimal strings too long
+ * both hex/decimal string converters. GetRemainder and GetQuotient handle decimal strings too long
  * for int. BarcodeEncodedAlgorithm adds per-instance state: the barcode, an _sr object and
  * encoding lookup.
  */
@@ -159,7 +159,7 @@ namespace Infragistics.Controls.Barcodes
             for (int i = text.Length - 1; i >= 0; i--)
             {
                 // m holds the digits least significant first: "255" becomes [5, 5, 2].
-                m[count++] = text[i] <= '9' ? text[i] - 48 : 10 + (text[i] - 65);
+                m[count++] = text[i] <= '9' ? text[i] - '0' : 10 + (text[i] - 'A');
             }
 
             // l is the result's digit capacity, len times (from/to + 1); the 10 extra cells give
@@ -241,11 +241,11 @@ namespace Infragistics.Controls.Barcodes
                 {
                     if (res[i] < 10)
                     {
-                        ret.Append((char)(res[i] + 48));
+                        ret.Append((char)(res[i] + '0'));
                     }
                     else
                     {
-                        ret.Append((char)(res[i] + 65 - 10));
+                        ret.Append((char)(res[i] + 'A' - 10));
                     }
                 }
             }
@@ -312,8 +312,7 @@ namespace Infragistics.Controls.Barcodes
         {
             // HexNumber allows no "0x" prefix, and eight-digit values above 7FFFFFFF come back
             // negative ("FFFFFFFF" gives -1); longer strings need ConvertHexToDecimalValue.
-            int result = int.Parse(value, NumberStyles.HexNumber, CultureInfoHelper.CultureToUse);
-            return result;
+            return int.Parse(value, NumberStyles.HexNumber, CultureInfoHelper.CultureToUse);
         }
         #endregion // Public internal methods
 
@@ -327,8 +326,7 @@ namespace Infragistics.Controls.Barcodes
         internal static string ConvertDecimalToHexValue(string number)
         {
             // Works on strings of any length: "255" gives "FF", and the reverse call accepts "ff".
-            string hex = BaseConvert(16, number, 10);
-            return hex;
+            return BaseConvert(16, number, 10);
         }
 
         /// <summary>
@@ -338,8 +336,7 @@ namespace Infragistics.Controls.Barcodes
         /// <returns>string</returns>
         internal static string ConvertHexToDecimalValue(string hex)
         {
-            string bin = BaseConvert(10, hex, 16);
-            return bin;
+            return BaseConvert(10, hex, 16);
         }
         #endregion
         #endregion // internal static members
@@ -410,7 +407,7 @@ namespace Infragistics.Controls.Barcodes
         /// <param name="number">The number string.</param>
         /// <param name="divider">The divider number.</param>
         /// <returns>Returns the quotient of the division as string.</returns>
-        public static string GetDivisor(string number, int divider)
+        public static string GetQuotient(string number, int divider)
         {
             if (divider == 0 || string.IsNullOrEmpty(number))
             {
