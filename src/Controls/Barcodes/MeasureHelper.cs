@@ -2,8 +2,6 @@
  * Converts between millimetres and pixels at a fixed 96 dots per inch on both axes, through inches
  * at 25.4 millimetres each.
  */
-using System.Windows;
-
 namespace Infragistics.Controls.Barcodes
 {
     internal static class MeasureHelper
@@ -24,37 +22,35 @@ namespace Infragistics.Controls.Barcodes
             }
         }
 
-        public static double GetXPixels(double milimeters)
+        public static double GetXPixels(double millimeters)
         {
-            double dpix = MeasureHelper.XDpi;
             // Dividing mm times dpi by 25.4 gives pixels: 25.4 mm is 96 pixels, 0.25 mm about
             // 0.945.
-            return MeasureHelper.ConvertToInch(milimeters * dpix);
+            return MeasureHelper.ConvertToInch(millimeters * MeasureHelper.XDpi);
         }
 
-        public static double GetYPixels(double milimeters)
+        public static double GetYPixels(double millimeters)
         {
-            double dpiy = MeasureHelper.YDpi;
-            return MeasureHelper.ConvertToInch(milimeters * dpiy);
+            return MeasureHelper.ConvertToInch(millimeters * MeasureHelper.YDpi);
         }
 
-        public static double GetXMilimeters(double pixels)
+        public static double GetXMillimeters(double pixels)
         {
             // Pixels over dpi give inches, then millimetres: 96 pixels is 25.4 mm.
-            return MeasureHelper.ConvertToMilimeters(pixels / MeasureHelper.XDpi);
+            return MeasureHelper.ConvertToMillimeters(pixels / MeasureHelper.XDpi);
         }
 
-        public static double GetYMilimenters(double pixels)
+        public static double GetYMillimeters(double pixels)
         {
-            return MeasureHelper.ConvertToMilimeters(pixels / MeasureHelper.YDpi);
+            return MeasureHelper.ConvertToMillimeters(pixels / MeasureHelper.YDpi);
         }
 
-        public static double ConvertToInch(double milimeters)
+        public static double ConvertToInch(double millimeters)
         {
-            return milimeters / 25.4;
+            return millimeters / 25.4;
         }
 
-        public static double ConvertToMilimeters(double inches)
+        public static double ConvertToMillimeters(double inches)
         {
             return inches * 25.4;
         }         
