@@ -3,8 +3,6 @@
  * field-arithmetic object.
  */
 using System;
-using System.Linq;
-using System.Text;
 
 namespace Infragistics.Controls.Barcodes
 {
@@ -16,7 +14,7 @@ namespace Infragistics.Controls.Barcodes
             this._sr = sr;
         }
 
-        public void CalculateCheckwords(int[] data, int startIndex, int checkwordsNumber, int[] p, GfArithmetics gf)
+        public void CalculateCheckwords(int[] data, int startIndex, int checkwordsNumber, int[] generator, GfArithmetics gf)
         {
             // data needs startIndex data words plus room for all check words; otherwise
             // ArgumentException is thrown.
@@ -31,16 +29,17 @@ namespace Infragistics.Controls.Barcodes
             }
 
             // The check region acts as a shift register: each data word XORed with the leading
-            // check word gives d, and the register shifts one place, adding d times each p entry.
+            // check word gives d, and the register shifts one place, adding d times each generator
+            // entry.
             for (int i = 0; i < startIndex; i++)
             {
                 int d = GfArithmetics.Sum(data[startIndex], data[i]);
-                for (int i1 = 0; i1 < checkwordsNumber - 1; i1++)
+                for (int j = 0; j < checkwordsNumber - 1; j++)
                 {
-                    data[startIndex + i1] = GfArithmetics.Sum(data[startIndex + i1 + 1], gf.Product(d, p[i1]));
+                    data[startIndex + j] = GfArithmetics.Sum(data[startIndex + j + 1], gf.Product(d, generator[j]));
                 }
 
-                data[startIndex + checkwordsNumber - 1] = gf.Product(d, p[checkwordsNumber - 1]);
+                data[startIndex + checkwordsNumber - 1] = gf.Product(d, generator[checkwordsNumber - 1]);
             }
         }
     }
