@@ -164,34 +164,33 @@ namespace Infragistics.Controls.Barcodes
                         return string.Empty;
                     }
 
-                    int aix = int.Parse(ai);
-                    if (!AIs.ContainsKey(aix))
+                    int aiNumber = int.Parse(ai);
+                    if (!AIs.ContainsKey(aiNumber))
                     {
                         return string.Empty;
                     }
 
-                    int lenAI = AIs[aix];
-                    if (lenAI == 0)
+                    int fieldLength = AIs[aiNumber];
+                    if (fieldLength == 0)
                     {
                         return string.Empty;
                     }
 
-                    // A value runs from after ")" to the next "(" or the end of the text; lenV is
-                    // that end index.
+                    // A value runs from after ")" to valueEnd: the next "(" or the end of the text.
                     p = code.IndexOf('(', n);
-                    int lenV = p < 0 ? code.Length : p;
+                    int valueEnd = p < 0 ? code.Length : p;
                     // Trace for "(01)12345678901231(10)ABC" with '#': the first field adds "01"
                     // and 14 digits, and 2 + 14 matches 16; "10" is variable length and last, so
                     // the result is "011234567890123110ABC" with no '#'.
-                    result = result + ai + code.Substring(n + 1, lenV - (n + 1));
-                    if (lenAI < 0)
+                    result = result + ai + code.Substring(n + 1, valueEnd - (n + 1));
+                    if (fieldLength < 0)
                     {
                         if (p >= 0)
                         {
                             result += fnc1;
                         }
                     }
-                    else if ((lenV - n) - 1 + ai.Length != lenAI)
+                    else if ((valueEnd - n) - 1 + ai.Length != fieldLength)
                     {
                         return string.Empty;
                     }
