@@ -135,40 +135,38 @@ namespace Infragistics.Controls.Barcodes
         {
             // Both inputs are copied and left unchanged. Unlike the int[] overload, arrays align
             // at index 0 and the longer tail is kept: [1, 2, 3] and [1] give [0, 2, 3].
-            byte[] aX;
-            byte[] bX;
+            byte[] longer;
+            byte[] shorter;
             if (xa.Length > xb.Length)
             {
-                aX = new byte[xa.Length];
-                System.Array.Copy(xa, 0, aX, 0, xa.Length);
-                bX = new byte[xb.Length];
-                System.Array.Copy(xb, 0, bX, 0, xb.Length);
+                longer = new byte[xa.Length];
+                System.Array.Copy(xa, 0, longer, 0, xa.Length);
+                shorter = new byte[xb.Length];
+                System.Array.Copy(xb, 0, shorter, 0, xb.Length);
             }
             else
             {
-                aX = new byte[xb.Length];
-                System.Array.Copy(xb, 0, aX, 0, xb.Length);
-                bX = new byte[xa.Length];
-                System.Array.Copy(xa, 0, bX, 0, xa.Length);
+                longer = new byte[xb.Length];
+                System.Array.Copy(xb, 0, longer, 0, xb.Length);
+                shorter = new byte[xa.Length];
+                System.Array.Copy(xa, 0, shorter, 0, xa.Length);
             }
 
-            int aXCount = aX.Length;
-            int bXCount = bX.Length;
-            byte[] xPrime = new byte[aXCount];
+            byte[] sum = new byte[longer.Length];
 
-            for (int i = 0; i < aXCount; i++)
+            for (int i = 0; i < longer.Length; i++)
             {
-                if (i < bXCount)
+                if (i < shorter.Length)
                 {
-                    xPrime[i] = Sum(aX[i], bX[i]);
+                    sum[i] = Sum(longer[i], shorter[i]);
                 }
                 else
                 {
-                    xPrime[i] = aX[i];
+                    sum[i] = longer[i];
                 }
             }
 
-            return xPrime;
+            return sum;
         }
 
         /// <summary>
