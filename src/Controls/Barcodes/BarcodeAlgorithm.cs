@@ -284,7 +284,7 @@ namespace Infragistics.Controls.Barcodes
         }
 
         /// <summary>
-        /// Returns the reverted order of the value's bits. 
+        /// Returns the reversed order of the value's bits. 
         /// </summary>
         /// <param name="value">The value to be reversed. </param>
         /// <returns>int</returns>
@@ -612,7 +612,7 @@ namespace Infragistics.Controls.Barcodes
     }
 
     /// <summary>
-    /// Supplemens base encoding algorithm logic.
+    /// Supplements base encoding algorithm logic.
     /// </summary>
     internal class BarcodeEncodedAlgorithm : BarcodeAlgorithm
     {

@@ -7,7 +7,7 @@
 namespace Infragistics.Controls.Barcodes
 {
     /// <summary>
-    /// Represents finite fiield arithmetics.
+    /// Represents finite field arithmetics.
     /// </summary>
     public class Gf256 : GfArithmetics
     {
@@ -22,9 +22,9 @@ namespace Infragistics.Controls.Barcodes
 
         #region Constructor
         /// <summary>
-        /// Initializes an instance of Gf256 with a specified prime polynom.
+        /// Initializes an instance of Gf256 with a specified prime polynomial.
         /// </summary>
-        /// <param name="primePolynom">The prime polynom to be taken in account.</param>
+        /// <param name="primePolynom">The prime polynomial to be taken in account.</param>
         public Gf256(int primePolynom)
             : base(GfNumber)
         {

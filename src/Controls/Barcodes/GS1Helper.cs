@@ -12,7 +12,7 @@ using System.Collections.Generic;
 namespace Infragistics.Controls.Barcodes
 {
     /// <summary>
-    /// Supplemens GS1 logic for barcodes.
+    /// Supplements GS1 logic for barcodes.
     /// </summary>
     public class Gs1Helper
     {

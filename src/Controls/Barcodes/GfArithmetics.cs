@@ -10,7 +10,7 @@ using System;
 namespace Infragistics.Controls.Barcodes
 {
     /// <summary>
-    /// Represents finite field aritmetics.
+    /// Represents finite field arithmetics.
     /// </summary>
     public class GfArithmetics
     {
@@ -38,9 +38,9 @@ namespace Infragistics.Controls.Barcodes
         }
 
         /// <summary>
-        /// Creates lofarithm arrays for a prime polynom.
+        /// Creates logarithm arrays for a prime polynomial.
         /// </summary>
-        /// <param name="primePolynom">The prime polynom for which a lofarithm arrays should be created.</param>
+        /// <param name="primePolynom">The prime polynomial for which logarithm arrays should be created.</param>
         public void CreateLogArrays(int primePolynom)
         {
             this.log = new int[this.GfInstance];
@@ -82,7 +82,7 @@ namespace Infragistics.Controls.Barcodes
         }
 
         /// <summary>
-        /// Sums two arays of numbers.
+        /// Sums two arrays of numbers.
         /// </summary>
         /// <param name="aCoefficients">The first array.</param>
         /// <param name="bCoefficients">The second array.</param>
@@ -170,18 +170,18 @@ namespace Infragistics.Controls.Barcodes
         }
 
         /// <summary>
-        /// Substracts two numbers.
+        /// Subtracts two numbers.
         /// </summary>
-        /// <param name="a">Number to be substracted.</param>
-        /// <param name="b">The substractor.</param>
-        /// <returns>Returns the substraction of the two numbers.</returns>
+        /// <param name="a">Number to be subtracted.</param>
+        /// <param name="b">The subtractor.</param>
+        /// <returns>Returns the subtraction of the two numbers.</returns>
         public static int Difference(int a, int b)
         {
             return Sum(a, b);
         }
 
         /// <summary>
-        /// Multiples two numbers.
+        /// Multiplies two numbers.
         /// </summary>
         /// <param name="a">First number to multiply.</param>
         /// <param name="b">Second number to multiply.</param>
@@ -199,7 +199,7 @@ namespace Infragistics.Controls.Barcodes
         }
 
         /// <summary>
-        /// Multiples two number arrays.
+        /// Multiplies two number arrays.
         /// </summary>
         /// <param name="aCoefficients">First number multiplier.</param>
         /// <param name="bCoefficients">Second number multiplier.</param>
@@ -236,9 +236,9 @@ namespace Infragistics.Controls.Barcodes
         }
 
         /// <summary>
-        /// Multiples a number array with a number.
+        /// Multiplies a number array with a number.
         /// </summary>
-        /// <param name="coefficients">An array of numbers to multiple.</param>
+        /// <param name="coefficients">An array of numbers to multiply.</param>
         /// <param name="scalar">The number multiplier.</param>
         /// <returns>Returns the product of the number array and number.</returns>
         public int[] Product(int[] coefficients, int scalar)
